@@ -54,6 +54,17 @@ public class Gracz : MonoBehaviour
 	Renderer tlo;
 	RectTransform torbaPasek;
 
+	public virtual void Start()
+	{
+		panel = (Panel)GameObject.FindGameObjectWithTag("MainCamera").GetComponent(typeof(Panel));
+		animacja = (Animation)GetComponentInChildren(typeof(Animation));
+		model = animacja.transform;
+		podloze = (Podloze)GetComponentInChildren(typeof(Podloze));
+		tlo = GameObject.Find("Tlo").GetComponent<Renderer>();
+		torbaPasek = (RectTransform)panel.canvas.GetChild(0).Find("Torba");
+		grawitacja = true;
+		StartCoroutine(Glebokosc());
+	}
 	public virtual void LateUpdate()
 	{
 		Vector3 pozycja = transform.position;
