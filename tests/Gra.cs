@@ -58,5 +58,4 @@ public abstract class Gra : IDisposable
     protected static Transform Hud => GameObject.Find("Canvas").transform.GetChild(0);
     protected static string Komunikat => GameObject.Find("Komunikat").GetComponent<Text>().text;
     protected static string Tekst(string nazwa) => GameObject.Find(nazwa).GetComponent<Text>().text;
-    protected static Vector3 Pozycja(GameObject g) => g.transform.position;
 }
