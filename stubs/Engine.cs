@@ -129,14 +129,7 @@ namespace UnityEngine
             return all;
         }
 
-        static Rigidbody2D Body(Component c)
-        {
-            for (var t = c.transform; !(t is null); t = t.up)
-                foreach (var k in t.gameObject.components)
-                    if (k is Rigidbody2D body)
-                        return body;
-            return null;
-        }
+        static Rigidbody2D Body(Component c) => (Rigidbody2D)c.GetComponentInParent(typeof(Rigidbody2D));
 
         static void Physics()
         {
