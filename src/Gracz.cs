@@ -183,6 +183,9 @@ public class Gracz : MonoBehaviour
 			Collider2D rzut = rzuty[i];
 			if (rzut.tag == "Untagged")
 			{
+				// Marks the blasted cell "99" in ciag, as Kop does, so a saved map keeps it dug out.
+				float miejsce = (rzut.transform.position.x + (-rzut.transform.position.y - 5) * szerokosc) * 2;
+				ciag = ciag.Remove((int)miejsce, 2).Insert((int)miejsce, "99");
 				Destroy(rzut.gameObject);
 			}
 			else if (rzut.tag == "Player")

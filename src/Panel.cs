@@ -11,6 +11,7 @@ public class Panel : MonoBehaviour
     public bool blokada = false;
     [HideInInspector]
     public Transform canvas;
+    int zamkniecie = -1;
 
     public void Start()
     {
@@ -19,7 +20,8 @@ public class Panel : MonoBehaviour
 
     public void Update()
     {
-        if (!blokada)
+        // Not in the frame a window was closed, so the Escape that closed it opens no new one.
+        if (!blokada && zamkniecie != Time.frameCount)
         {
             if (Input.GetKeyDown(KeyCode.Escape))
             NoweOkno(menuPodreczne);
@@ -53,6 +55,7 @@ public class Panel : MonoBehaviour
     public void Wyjdz(GameObject obiekt)
     {
         blokada = false;
+        zamkniecie = Time.frameCount;
         Time.timeScale = 1;
         canvas.GetChild(0).gameObject.SetActive(true);
         Destroy(obiekt);

@@ -50,6 +50,7 @@ namespace UnityEngine
 
         public static void Frame()
         {
+            Time.frameCount++;
             Time.deltaTime = Step * Time.timeScale;
             clock += Time.deltaTime;
             Time.time = (float)clock;
@@ -180,6 +181,7 @@ namespace UnityEngine
     public static class Time
     {
         public static float timeScale = 1, time, deltaTime;
+        public static int frameCount;
     }
 
     public static class Screen

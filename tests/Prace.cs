@@ -110,6 +110,7 @@ public class Prace : Gra
         Assert.Null(Pole(25, 0));
         Assert.Null(Pole(23, 0));
         Assert.Null(Pole(25, 2));
+        Assert.Equal("99", gracz.ciag.Substring((2 * 50 + 25) * 2, 2));
         Assert.NotNull(Pole(25, 3));
         Assert.NotNull(Pole(22, 0));
     }
@@ -199,7 +200,15 @@ public class Prace : Gra
         Assert.Equal(1, Time.timeScale);
         Run("key Escape", "click Wyjdz");
         Assert.Null(Program.Window());
+        // Unity may run the menu's Update before the camera's Panel: the Escape that closes the
+        // menu must not open a new one.
+        Run("key Escape");
+        Input.Press("Escape");
+        Program.Window().GetComponent<MenuPodreczne>().Update();
+        Camera.main.GetComponent<Panel>().Update();
+        var okno = Program.Window();
         Run("key Escape", "click Wyjscie");
+        Assert.Null(okno);
         Assert.True(Engine.quit);
     }
 }
