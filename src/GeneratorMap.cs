@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [Serializable]
@@ -187,15 +186,15 @@ public class GeneratorMap : MonoBehaviour
                         // Code is the flat prefab index: nazwa gives the first index of the layer,
                         // plus the variant, padded to two digits, so pole must hold fewer than 99
                         // prefabs.
-                        string tekst = RuntimeServices.op_Addition(nazwa[(int)wartosc.x] + wartosc.y, string.Empty);
+                        string tekst = nazwa[(int)wartosc.x] + wartosc.y + string.Empty;
                         if (tekst.Length < 2)
-                            tekst = RuntimeServices.op_Addition("0", tekst);
-                        ciag = RuntimeServices.op_Addition(ciag, tekst);
+                            tekst = "0" + tekst;
+                        ciag += tekst;
                         GameObject obiekt = (GameObject)Instantiate(pole[(int)(nazwa[(int)wartosc.x] + wartosc.y)], new Vector2(q, -wiersz - 5), Quaternion.Euler(0f, 0f, 180f));
-                        obiekt.name = RuntimeServices.op_Addition(tekst, obiekt.name);
+                        obiekt.name = tekst + obiekt.name;
                     }
                     else
-                        ciag = RuntimeServices.op_Addition(ciag, "99");
+                        ciag += "99";
                 }
                 // Yields every 5 rows so the loading screen can draw while the map is
                 // instantiated.
@@ -221,7 +220,7 @@ public class GeneratorMap : MonoBehaviour
                 if (wynik != 99)
                 {
                     GameObject obiekt = (GameObject)Instantiate(pole[wynik], new Vector2(x, wiersz - 5), Quaternion.Euler(0f, 0f, 180f));
-                    obiekt.name = RuntimeServices.op_Addition(ciag.Substring(q, 2), obiekt.name);
+                    obiekt.name = ciag.Substring(q, 2) + obiekt.name;
                 }
                 x++;
             }
