@@ -1,9 +1,6 @@
-using System;
 using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
-[Serializable]
 public class GeneratorMap : MonoBehaviour
 {
     public GameObject[] pole;
@@ -19,7 +16,7 @@ public class GeneratorMap : MonoBehaviour
         int x = 0;
         int wiersz = 0;
         Time.timeScale = 1f;
-        Camera.main.aspect = 1.7777778f;
+        Camera.main.aspect = 16f / 9f;
         // Waits a frame so the Panel and the other components finish starting before they are
         // used.
         yield return new WaitForEndOfFrame();
@@ -31,13 +28,13 @@ public class GeneratorMap : MonoBehaviour
         yield return new WaitForEndOfFrame();
         ((Sklep)ekran.GetComponent(typeof(Sklep))).Zakoncz();
         ekran = ((Panel)GetComponent(typeof(Panel))).NoweOkno(ladowanie);
-        Destroy(((Component)((Panel)GetComponent(typeof(Panel))).canvas.Find("Image")).gameObject);
+        Destroy(((Panel)GetComponent(typeof(Panel))).canvas.Find("Image").gameObject);
         // An empty saved string means no map exists yet, so a new one is generated and saved.
         if (ciag.Length <= 0)
         {
             string kod = string.Empty;
             id = new int[2];
-            GameObject[,] tablica = (GameObject[,])Array.CreateInstance(typeof(GameObject), 7, 14);
+            GameObject[,] tablica = new GameObject[7, 14];
             granica = new int[7];
             // Prefabs are grouped by the first three characters of their name; pole must be sorted
             // so each group is contiguous, and there may be at most 7 groups of at most 14 each.
@@ -100,8 +97,8 @@ public class GeneratorMap : MonoBehaviour
                 else
                 {
                     wiersz = warunek[q];
-                    x = UnityEngine.Random.Range(0, szerokosc);
-                    int stareP = UnityEngine.Random.Range(3, 10);
+                    x = Random.Range(0, szerokosc);
+                    int stareP = Random.Range(3, 10);
                     p = stareP;
                     while (p >= 0)
                     {
@@ -118,12 +115,12 @@ public class GeneratorMap : MonoBehaviour
                         p--;
                     }
                     stareQ = q;
-                    if (!(UnityEngine.Random.value <= 0.95f))
+                    if (Random.value > 0.95f)
                         q++;
                 }
             // Patches start every 0 to 4 rows; the last 10 rows are skipped so downward growth of
             // up to 4 rows stays inside the map.
-            for (wiersz = 5; wiersz < wysokosc - 10; wiersz += UnityEngine.Random.Range(0, 5))
+            for (wiersz = 5; wiersz < wysokosc - 10; wiersz += Random.Range(0, 5))
             {
                 // Above warunek[0] patches are empty cells (-1), which hollows out the surface.
                 if (wiersz < warunek[0])
@@ -138,8 +135,8 @@ public class GeneratorMap : MonoBehaviour
                     id[0] = 4;
                 int dol = 0;
                 int gora = 0;
-                x = UnityEngine.Random.Range(0, szerokosc);
-                int stareP = UnityEngine.Random.Range(3, 10);
+                x = Random.Range(0, szerokosc);
+                int stareP = Random.Range(3, 10);
                 p = stareP;
                 while (p >= 0)
                 {
@@ -151,7 +148,7 @@ public class GeneratorMap : MonoBehaviour
                             mapa[wiersz * szerokosc + x + p] = new Vector2(id[0], 0f);
                         // Patch thickness below and above wanders by -2..2 per column, clamped to
                         // 0..4.
-                        dol = Mathf.Clamp(dol + UnityEngine.Random.Range(-2, 3), 0, 4);
+                        dol = Mathf.Clamp(dol + Random.Range(-2, 3), 0, 4);
                         q = dol;
                         while (q > 0)
                         {
@@ -161,7 +158,7 @@ public class GeneratorMap : MonoBehaviour
                                 mapa[(wiersz + q) * szerokosc + x + p] = new Vector2(id[0], 0f);
                             q--;
                         }
-                        gora = Mathf.Clamp(gora + UnityEngine.Random.Range(-2, 3), 0, 4);
+                        gora = Mathf.Clamp(gora + Random.Range(-2, 3), 0, 4);
                         q = gora;
                         while (q > 0)
                         {
@@ -181,7 +178,7 @@ public class GeneratorMap : MonoBehaviour
                 for (q = 0; q < szerokosc; q++)
                 {
                     Vector2 wartosc = mapa[wiersz * szerokosc + q];
-                    if (!(wartosc.x < 0f))
+                    if (wartosc.x >= 0f)
                     {
                         // Code is the flat prefab index: nazwa gives the first index of the layer,
                         // plus the variant, padded to two digits, so pole must hold fewer than 99
@@ -239,10 +236,10 @@ public class GeneratorMap : MonoBehaviour
         float szansa;
         // szansa starts at 10 so the first pass always rolls; later passes repeat while either
         // random value falls below id[1]/(count-1) - 0.2, e.g. index 3 of 5 gives 0.55.
-        for (szansa = 10f; UnityEngine.Random.value < szansa || UnityEngine.Random.value < szansa; szansa = (float)id[1] * 1f / ((float)granica[id[0]] * 1f - 1f) - 0.2f)
+        for (szansa = 10f; Random.value < szansa || Random.value < szansa; szansa = id[1] / (granica[id[0]] - 1f) - 0.2f)
         {
-            id[1] = UnityEngine.Random.Range(0, granica[id[0]]);
-            if (id[1] != 0 && !(UnityEngine.Random.value <= 0.6f - (float)id[0] * 0.1f))
+            id[1] = Random.Range(0, granica[id[0]]);
+            if (id[1] != 0 && Random.value > 0.6f - id[0] * 0.1f)
                 id[1] = 0;
         }
         return id[1];
