@@ -124,7 +124,7 @@ public class Gracz : MonoBehaviour
 		}
 		Vector3 pozycja = surowiec.transform.position;
 		Destroy(surowiec);
-		if (!(transform.GetChild(2).localPosition.y >= 0))
+		if (transform.GetChild(2).localPosition.y < 0)
 		{
 			ilosc--;
 			spr = false;
@@ -178,9 +178,8 @@ public class Gracz : MonoBehaviour
 			yield return new WaitForSeconds(0.025f);
 		}
 		Collider2D[] rzuty = Physics2D.OverlapCircleAll(pozycja, obiekt.localScale.x);
-		for (int i = 0, q = rzuty.Length; i < q; i++)
+		foreach (Collider2D rzut in rzuty)
 		{
-			Collider2D rzut = rzuty[i];
 			if (rzut.tag == "Untagged")
 			{
 				// Marks the blasted cell "99" in ciag, as Kop does, so a saved map keeps it dug out.
@@ -213,7 +212,7 @@ public class Gracz : MonoBehaviour
 		while (i >= 0)
 		{
 			Vector2 pozycja = GetComponent<Rigidbody2D>().position;
-			pozycja.y = pozycja.y + 0.25f;
+			pozycja.y += 0.25f;
 			GetComponent<Rigidbody2D>().position = pozycja;
 			if (!turbo)
 				break;
@@ -255,7 +254,7 @@ public class Gracz : MonoBehaviour
 	public virtual void PasekTorba()
 	{
 		// Fill is the cargo share of a 600-pixel bar; the x shift keeps its left edge fixed.
-		float i = torbaIlosc * 1f / (torba.Length * 1f) * 600;
+		float i = torbaIlosc * 1f / torba.Length * 600;
 		torbaPasek.sizeDelta = new Vector2(i, torbaPasek.sizeDelta.y);
 		float x = -335 - (600 - i) / 2;
 		torbaPasek.localPosition = new Vector3(x, torbaPasek.localPosition.y, torbaPasek.localPosition.z);

@@ -33,7 +33,7 @@ public class Joystick : MonoBehaviour
 				grawitacja = 0;
 				fizyka.velocity = new Vector2(fizyka.velocity.x, 0);
 			}
-			fizyka.position = fizyka.position + kierunek * 0.35f;
+			fizyka.position += kierunek * 0.35f;
 			if (Mathf.Abs(kierunek.x) > 0.1f)
 			{
 				if (obrocony && kierunek.x > 0)
@@ -47,7 +47,7 @@ public class Joystick : MonoBehaviour
 		{
 			// Fall speed grows by opadanie/2 per physics step up to opadanie*50.
 			if (grawitacja > -gracz.opadanie * 50)
-				grawitacja = grawitacja - gracz.opadanie / 2;
+				grawitacja -= gracz.opadanie / 2;
 			// No fall while a dig is pending or turbo has turned gravity off.
 			if (gracz.ilosc > 0 || !gracz.grawitacja)
 				grawitacja = 0;
@@ -81,16 +81,14 @@ public class Joystick : MonoBehaviour
 			// target.
 			if (obrocony != wynik)
 				break;
-			float y = gracz.model.eulerAngles.y + liczba;
-			Vector3 x = gracz.model.eulerAngles;
-			x.y = y;
-			gracz.model.eulerAngles = x;
+			Vector3 kat = gracz.model.eulerAngles;
+			kat.y += liczba;
+			gracz.model.eulerAngles = kat;
 			yield return new WaitForSeconds(0.025f);
 		}
-		int koniec = obrot;
-		Vector3 kat = gracz.model.eulerAngles;
-		kat.y = koniec;
-		gracz.model.eulerAngles = kat;
+		Vector3 koniec = gracz.model.eulerAngles;
+		koniec.y = obrot;
+		gracz.model.eulerAngles = koniec;
 	}
 	public virtual void Kierunek(Vector2 kierunek)
 	{

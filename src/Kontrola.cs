@@ -65,10 +65,9 @@ public class Kontrola : MonoBehaviour
 		while (!schowany)
 		{
 			// Moves the port at a third of the player's height for parallax.
-			float y = gracz.position.y / 3;
-			Vector3 x = dziecko.position;
-			x.y = y;
-			dziecko.position = x;
+			Vector3 pozycja = dziecko.position;
+			pozycja.y = gracz.position.y / 3;
+			dziecko.position = pozycja;
 			yield return new WaitForEndOfFrame();
 		}
 	}
