@@ -20,7 +20,7 @@ public class Pad : MonoBehaviour
 
     public void Start()
     {
-        galka = transform.parent.transform.Find("Galka").transform;
+        galka = transform.parent.Find("Galka");
     }
 
     public void Update()
@@ -30,8 +30,8 @@ public class Pad : MonoBehaviour
             if (Input.GetTouch(x).position.x < Screen.width / 2)
             {
                 //pozycja galki
-                Vector2 postion = Input.GetTouch(x).position;
-                Vector2 difference = postion - punkt;
+                Vector2 position = Input.GetTouch(x).position;
+                Vector2 difference = position - punkt;
                 float odl = difference.magnitude;
 
                 // The knob is kept to a 120-pixel circle; e.g. a finger 240 px right of the anchor
@@ -41,7 +41,7 @@ public class Pad : MonoBehaviour
                     galka.position = new Vector3(punkt.x + difference.x / odl * 120, punkt.y + difference.y / odl * 120, galka.position.z);
                 }
                 else
-                    galka.position = postion;
+                    galka.position = position;
 
                 // Measured again from the clamped knob, so kierunek stays within length 1 and the
                 // step is at most 0.07 units per frame.

@@ -38,8 +38,7 @@ public class Virtual : MonoBehaviour
 				if (touch.position.x < limit && !istnieje)
                     {
 					istnieje = true;
-					GameObject go;
-					go = Instantiate(pad, (Vector3)Vector2.zero, Quaternion.identity) as GameObject;
+					GameObject go = Instantiate(pad, Vector3.zero, Quaternion.identity) as GameObject;
 
                     Pad kontroler = (Pad)go.transform.GetChild(0).GetComponent(typeof(Pad));
                     kontroler.punkt = touch.position;
@@ -89,7 +88,7 @@ public class Virtual : MonoBehaviour
 		obrocony = wynik;
 		// 18 steps of 10 degrees give a half turn, one every 0.025 s; a newer turn changes
 		// obrocony and ends this loop.
-		int liczba = 1000 / 100;
+		int liczba = 10;
 		if(wynik)
 		{
 			obrot = 180;
@@ -103,7 +102,7 @@ public class Virtual : MonoBehaviour
 			if (obrocony != wynik)
 				break;
 			gracz.model.eulerAngles = new Vector3(gracz.model.eulerAngles.x, gracz.model.eulerAngles.y + liczba, gracz.model.eulerAngles.z);
-			yield return new WaitForSeconds(1000.0f / 40000);
+			yield return new WaitForSeconds(0.025f);
 		}
 
 		// Snaps to the exact final angle so rounding or an interrupted turn leaves no tilt.
