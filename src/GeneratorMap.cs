@@ -10,7 +10,7 @@ public class GeneratorMap : MonoBehaviour
     public GameObject sklep;
     private int[] id;
 
-    public virtual IEnumerator Start()
+    public IEnumerator Start()
     {
         int q = 0;
         int x = 0;
@@ -231,7 +231,7 @@ public class GeneratorMap : MonoBehaviour
     /// Picks a variant index within layer id[0], biased toward 0; rarer variants are kept with a
     /// chance that shrinks with depth, and higher indices make a reroll more likely.
     /// </summary>
-    public virtual int Losowanie()
+    public int Losowanie()
     {
         float szansa;
         // szansa starts at 10 so the first pass always rolls; later passes repeat while either

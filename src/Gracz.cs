@@ -54,7 +54,7 @@ public class Gracz : MonoBehaviour
 	Renderer tlo;
 	RectTransform torbaPasek;
 
-	public virtual void Start()
+	public void Start()
 	{
 		panel = (Panel)GameObject.FindGameObjectWithTag("MainCamera").GetComponent(typeof(Panel));
 		animacja = (Animation)GetComponentInChildren(typeof(Animation));
@@ -65,7 +65,7 @@ public class Gracz : MonoBehaviour
 		grawitacja = true;
 		StartCoroutine(Glebokosc());
 	}
-	public virtual void LateUpdate()
+	public void LateUpdate()
 	{
 		Vector3 pozycja = transform.position;
 		// Camera x is held to 3.1..45.9 and y to the player plus 3, capped between -252 and 3, so
@@ -75,7 +75,7 @@ public class Gracz : MonoBehaviour
 		// offset is 0.97 - 0.1 = 0.87.
 		tlo.material.SetTextureOffset("_MainTex", new Vector2(0, 0.97f + pozycja.y / 255));
 	}
-	public virtual void OnTriggerEnter2D(Collider2D other)
+	public void OnTriggerEnter2D(Collider2D other)
 	{
 		// Ore tiles are the untagged colliders; tagged objects such as the player never start
 		// drilling.
@@ -87,14 +87,14 @@ public class Gracz : MonoBehaviour
 				StartCoroutine(Kop(surowiec));
 		}
 	}
-	public virtual void OnTriggerExit2D(Collider2D other)
+	public void OnTriggerExit2D(Collider2D other)
 	{
 		// Clears the target only when leaving the tile being drilled, so exiting a neighbour does
 		// not cancel the dig.
 		if (other.tag == "Untagged" && other.gameObject == surowiec)
 			surowiec = null;
 	}
-	public virtual IEnumerator Kop(GameObject obiekt)
+	public IEnumerator Kop(GameObject obiekt)
 	{
 		int liczba = 0;
 		if (!animacja["Szkielet|drill"].enabled)
@@ -145,16 +145,16 @@ public class Gracz : MonoBehaviour
 		ciag = ciag.Insert((int)miejsce, "99");
 		animacja.Stop();
 	}
-	public virtual void ZacznijKop()
+	public void ZacznijKop()
 	{
 		if (surowiec)
 			StartCoroutine(Kop(surowiec));
 	}
-	public virtual void Petla(string nazwa)
+	public void Petla(string nazwa)
 	{
 		StartCoroutine(nazwa);
 	}
-	public virtual IEnumerator Mina()
+	public IEnumerator Mina()
 	{
 		// With no mines left the coroutine ends before spawning anything.
 		if (iloscMin <= 0)
@@ -196,7 +196,7 @@ public class Gracz : MonoBehaviour
 		}
 		Destroy(obiekt.gameObject);
 	}
-	public virtual IEnumerator Turbo()
+	public IEnumerator Turbo()
 	{
 		GameObject obiekt = panel.canvas.GetChild(0).Find("Turbo").gameObject;
 		// The hidden Turbo button doubles as the one-use flag; once used it stays unavailable.
@@ -222,7 +222,7 @@ public class Gracz : MonoBehaviour
 		turbo = false;
 		grawitacja = true;
 	}
-	public virtual IEnumerator Odpadek(int id)
+	public IEnumerator Odpadek(int id)
 	{
 		int mnoznik;
 		if (model.eulerAngles.y == 0)
@@ -241,7 +241,7 @@ public class Gracz : MonoBehaviour
 		}
 		Destroy(obiekt.gameObject);
 	}
-	public virtual IEnumerator Glebokosc()
+	public IEnumerator Glebokosc()
 	{
 		Text tekst = (Text)panel.canvas.GetChild(0).Find("Glebokosc").GetComponent(typeof(Text));
 		while (true)
@@ -251,7 +251,7 @@ public class Gracz : MonoBehaviour
 			yield return new WaitForSeconds(0.025f);
 		}
 	}
-	public virtual void PasekTorba()
+	public void PasekTorba()
 	{
 		// Fill is the cargo share of a 600-pixel bar; the x shift keeps its left edge fixed.
 		float i = torbaIlosc * 1f / torba.Length * 600;
@@ -259,11 +259,11 @@ public class Gracz : MonoBehaviour
 		float x = -335 - (600 - i) / 2;
 		torbaPasek.localPosition = new Vector3(x, torbaPasek.localPosition.y, torbaPasek.localPosition.z);
 	}
-	public virtual int Losowa()
+	public int Losowa()
 	{
 		return Random.value <= 0.5 ? 1 : -1;
 	}
-	public virtual int Czas(int id)
+	public int Czas(int id)
 	{
 		// Maps tile id to its czas tier: below 2 is 0, 2-5 is 1, 6 is 2, 7-20 is 3, 21-23 is 4,
 		// 24-26 is 5, 27 and up is 6.

@@ -13,13 +13,13 @@ public class Joystick : MonoBehaviour
 	float grawitacja;
 	Transform wiertlo;
 
-	public virtual void Start()
+	public void Start()
 	{
 		fizyka = GetComponent<Rigidbody2D>();
 		gracz = (Gracz)GetComponent(typeof(Gracz));
 		wiertlo = transform.Find("Wiertlo");
 	}
-	public virtual void FixedUpdate()
+	public void FixedUpdate()
 	{
 		if (gracz.panel.blokada)
 			return;
@@ -56,7 +56,7 @@ public class Joystick : MonoBehaviour
 		// Keeps the machine inside the 0..49 by -254..0 map.
 		fizyka.position = new Vector2(Mathf.Clamp(fizyka.position.x, 0, 49), Mathf.Clamp(fizyka.position.y, -254, 0));
 	}
-	public virtual void Update()
+	public void Update()
 	{
 		if (gracz.panel.blokada)
 			return;
@@ -65,7 +65,7 @@ public class Joystick : MonoBehaviour
 		if (Input.GetButtonDown("X"))
 			gracz.Petla("Turbo");
 	}
-	public virtual IEnumerator Obrot(bool wynik)
+	public IEnumerator Obrot(bool wynik)
 	{
 		int obrot = 0;
 		obrocony = wynik;
@@ -90,7 +90,7 @@ public class Joystick : MonoBehaviour
 		koniec.y = obrot;
 		gracz.model.eulerAngles = koniec;
 	}
-	public virtual void Kierunek(Vector2 kierunek)
+	public void Kierunek(Vector2 kierunek)
 	{
 		// Horizontal input aims the drill sideways; otherwise it points down, so it never aims
 		// upward.

@@ -12,13 +12,13 @@ public class Kontrola : MonoBehaviour
 	bool schowany;
 	bool spr;
 
-	public virtual void Start()
+	public void Start()
 	{
 		gracz = GameObject.FindGameObjectWithTag("Player").transform;
 		StartCoroutine(Sledz());
 		StartCoroutine(Spr());
 	}
-	public virtual IEnumerator Spr()
+	public IEnumerator Spr()
 	{
 		while (gracz)
 		{
@@ -46,20 +46,20 @@ public class Kontrola : MonoBehaviour
 			yield return new WaitForSeconds(0.1f);
 		}
 	}
-	public virtual IEnumerator Test()
+	public IEnumerator Test()
 	{
 		spr = true;
 		while (gracz.position.y > -3)
 			yield return new WaitForSeconds(0.1f);
 		spr = false;
 	}
-	public virtual void Odkryj()
+	public void Odkryj()
 	{
 		schowany = false;
 		Transform miejsce = ((GameObject)Instantiate(port, new Vector2(gracz.position.x + 1, 0), Quaternion.identity)).transform;
 		miejsce.parent = transform;
 	}
-	public virtual IEnumerator Sledz()
+	public IEnumerator Sledz()
 	{
 		Transform dziecko = transform.GetChild(0);
 		while (!schowany)
@@ -71,7 +71,7 @@ public class Kontrola : MonoBehaviour
 			yield return new WaitForEndOfFrame();
 		}
 	}
-	public virtual void Ukryj()
+	public void Ukryj()
 	{
 		schowany = true;
 		Destroy(transform.GetChild(0).gameObject);
