@@ -183,7 +183,7 @@ public class GeneratorMap : MonoBehaviour
                         // Code is the flat prefab index: nazwa gives the first index of the layer,
                         // plus the variant, padded to two digits, so pole must hold fewer than 99
                         // prefabs.
-                        string tekst = nazwa[(int)wartosc.x] + wartosc.y + string.Empty;
+                        string tekst = (nazwa[(int)wartosc.x] + wartosc.y).ToString();
                         if (tekst.Length < 2)
                             tekst = "0" + tekst;
                         ciag += tekst;
